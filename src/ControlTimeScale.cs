@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ControlTimeScale : MonoBehaviour
+{
+    public float timeScale;
+
+    private void Update()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+internal class __ImageCache
+{
+    public Sprite sprite;
+    public string spriteName;
+}
