@@ -43,17 +43,19 @@ public class GameOverPanel : MonoBehaviour {
 		gridLayoutGroup = rankGrid.GetComponent<GridLayoutGroup>();
 	}
 
-	void Start()
-	{
-		Init();
-		endlessRankInfoList = RankManager.instance.GetEnelessRankInfoList();
-		InitRankInfoList();
-	}
-
 	private void OnEnable()
 	{
 		MonsterPointerManager.instance.SetOpenSpawn(false);
 		IOSADManager.ShowVideo(PageID.结算界面_插屏, null);
+		foreach (Transform item in rankGrid.transform)
+		{
+			item.parent = null;
+			Destroy(item.gameObject);
+		}
+		rankInfoList.Clear();
+		Init();
+		endlessRankInfoList = new List<EndlessRankInfo>(RankManager.instance.GetEnelessRankInfoList());
+		InitRankInfoList();
 	}
 
 	

@@ -167,6 +167,7 @@ public class GameRunPanel : MonoBehaviour
         countDownTime = 61f;
         if(CommonDefine.CurrentGameType == GameType.EndlessLevelType)
         {
+            defendTarget.whosyourdaddy = false;
             backButton.interactable = false;
             CommonDefine.CurrentGameState = Game_State.Game_OpenCG;
         }else if(CommonDefine.CurrentGameType == GameType.TimingMode)

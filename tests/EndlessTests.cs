@@ -88,7 +88,9 @@ public class EndlessTests
     {
         ExampleRun run = ExampleRun.Play("click OnTimingModeClick; wait 0.5; show countDownText; wait 1; show countDownText; wait 1.5; show waveObj; "
             + "wait 10; show waveObj; show currentWaveText; wait 52; show currentWaveText; show gameOverPanel; "
-            + "click OnRefreshClick; wait 0.5; show countDownText; show currentWaveText; wait 3; show waveObj; wait 62; click OnBackClick; wait 0.5; show mainMenu; where AddNewScene; quit");
+            + "click OnRefreshClick; wait 0.5; show countDownText; show currentWaveText; wait 3; show waveObj; wait 62; show currentWaveText; show gameOverPanel; "
+            + "click OnBackClick; wait 0.5; show mainMenu; where AddNewScene; click OnEndLessModeClick; wait 30; show gameRunPanel/bloodSlider; quit",
+            ExampleRun.DataDirWith("int _currentFloor=9"));
         string shown = run.Out;
         Assert.Contains("countDownText: Ready", shown);
         Assert.Contains("countDownText: Go!", shown);
@@ -98,14 +100,22 @@ public class EndlessTests
         Assert.True(kills[0] > 0 && kills[1] > kills[0]);
         Assert.Contains("gameOverPanel/singleScoreText: Kill", shown);
         Assert.Contains("gameOverPanel/singleGameScore: " + kills[1] + "\n", shown);
-        MatchCollection names = Regex.Matches(shown, @"rankItem#\d+/nameText: (.*)\n");
-        int[] scores = Regex.Matches(shown, @"rankItem#\d+/highestFloor: (\d+)").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+        string first = shown.Substring(0, shown.LastIndexOf("> show gameOverPanel"));
+        MatchCollection names = Regex.Matches(first, @"rankItem#\d+/nameText: (.*)\n");
+        int[] scores = Regex.Matches(first, @"rankItem#\d+/highestFloor: (\d+)").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
         Assert.Equal(20, names.Count);
         Assert.Single(names, m => m.Groups[1].Value == "Me");
         Assert.Equal(kills[1], scores[names.ToList().FindIndex(m => m.Groups[1].Value == "Me")]);
         Assert.Equal(scores.OrderByDescending(s => s), scores);
         Assert.Equal(2, Regex.Matches(shown, "countDownText: Ready").Count);
         Assert.Equal(0, kills[2]);
+        string again = shown.Substring(shown.LastIndexOf("> show gameOverPanel"));
+        Assert.Contains("gameOverPanel/singleGameScore: " + kills[3] + "\n", again);
+        Assert.Contains("gameOverPanel/myScore: " + kills[3] + "\n", again);
+        Assert.Equal(20, Regex.Matches(again, @"rankItem#\d+/nameText").Count);
+        Assert.Single(Regex.Matches(again, @"nameText: Me\n"));
+        // The timing game's invulnerable target is hurt again in the endless game after it.
+        Assert.True(int.Parse(Regex.Match(shown, @"bloodSlider: slider (\d+)/500").Groups[1].Value) < 500);
         Assert.Contains("mainMenu/OnTimingModeClick: button interactable", shown);
         Assert.Contains("not found: AddNewScene", shown);
     }

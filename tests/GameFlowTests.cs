@@ -24,12 +24,12 @@ public class GameFlowTests
             + "click OnReviveClick; show gameRunPanel/bloodSlider; show alertTipParent; click OnControlModeClick; click OnControlModeClick; wait 25; "
             + "click OnCancelReviveClick; wait 0.1; show gameOverPanel; click OnVideoClick; show alertTipParent; "
             + "click OnRefreshClick; wait 4; show gameRunPanel; click OnControlModeClick; click OnControlModeClick; wait 25; "
-            + "click OnCancelReviveClick; click OnBackClick; wait 1; show mainMenu; quit",
+            + "click OnCancelReviveClick; show gameOverPanel; click OnBackClick; wait 1; show mainMenu; quit",
             ExampleRun.DataDirWith("int _currentFloor=4", "int _highestFloor=5"));
         Assert.Contains("revive/OnReviveClick: button interactable", run.Out);
         Shows(After(run.Out, "> click OnReviveClick"), "gameRunPanel/bloodSlider: slider 500/500", "tipText: Revive succeed");
 
-        string settlement = After(run.Out, "> show gameOverPanel");
+        string settlement = Between(run.Out, "> show gameOverPanel", "> click OnVideoClick");
         Shows(settlement, "singleScoreText: HFloor", "singleGameScore: 5");
         Assert.Matches(@"gameOverPanel/coinText: [1-9]", settlement);
         int[] floors = Regex.Matches(settlement, @"rankItem#\d+/highestFloor: (\d+)").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
@@ -42,6 +42,12 @@ public class GameFlowTests
         Assert.True(double.Parse(Regex.Match(run.Prefs, @"_userCoin=(\S+)").Groups[1].Value) >= 2560);
         Shows(After(run.Out, "> click OnRefreshClick"), "currentWaveText: Floor: 5", "waveText: Wave: 1/2");
         Assert.Contains("mainMenu/OnEndLessModeClick: button interactable", After(run.Out, "> click OnBackClick"));
+
+        // The second game earned nothing with the hero aside; its settlement is made afresh.
+        string again = Between(run.Out.Substring(run.Out.LastIndexOf("> show gameOverPanel")), "gameOverPanel", "> click OnBackClick");
+        Shows(again, "gameOverPanel/coinText: 0\n");
+        Assert.Equal(20, Regex.Matches(again, @"rankItem#\d+/nameText").Count);
+        Assert.Single(Regex.Matches(again, @"nameText: Me\n"));
     }
 
     [Fact]
