@@ -270,7 +270,7 @@ public class PlayerControl : MonoBehaviour
         {
             return;
         }
-        attackValue = RefreshAttack();
+        attackValue = isClone ? RefreshAttack() : this.attackValue;
         damageInfo.damage = attackValue;
         if (isClone)
         {

@@ -46,8 +46,8 @@ public class UpgradeAndSignInTests
     public void J9_ItemSkillsReleaseCoolDownAndRunOut()
     {
         ExampleRun run = ExampleRun.Play("click OnEndLessModeClick; wait 22; show skills; click Skill1/OnSkillClick; click Skill2/OnSkillClick; click Skill3/OnSkillClick; "
-            + "wait 0.5; show skills; show shieldEffect; show ClonePlayer; show Player/WindCut; show gameRunPanel/bloodSlider; wait 4; show gameRunPanel/bloodSlider; "
-            + "wait 5; show gameRunPanel/bloodSlider; show shieldEffect; show ClonePlayer; show Player/WindCut; wait 7; click Skill1/OnSkillClick; show alertTipParent; "
+            + "wait 0.5; show skills; show shieldEffect; show ClonePlayer; show Player/WindCut; show gameRunPanel/bloodSlider; wait 4; show FloatingTextManager; show gameRunPanel/bloodSlider; "
+            + "wait 12; show gameRunPanel/bloodSlider; show shieldEffect; show ClonePlayer; show Player/WindCut; wait 7; show FloatingTextManager; click Skill1/OnSkillClick; show alertTipParent; "
             + "click OnCloneClick; show ClonePlayer; quit", ExampleRun.DataDirWith("int _currentFloor=7", "int _currentSceneIndex=2"));
         string[] a = Answers(run);
         Assert.Equal(new double[] { 1, 1, 3 }, Numbers(a[3], @"itemCountText: (\d+)"));
@@ -58,10 +58,14 @@ public class UpgradeAndSignInTests
         double[] hp = Numbers(run.Out, @"gameRunPanel/bloodSlider: slider ([\d.]+)/");
         Assert.Equal(hp[0], hp[1]);
         Assert.True(hp[2] < hp[1]);
-        Assert.DoesNotContain(": ", a[17] + a[18] + a[19]);
-        Assert.Contains("clicked Canvas/gameRunPanel/skills/Skill1/OnSkillClick", a[21]);
-        Assert.Contains("tipText: Number is not enough!", a[22]);
-        Assert.Contains("ClonePlayer: object", a[24]);
+        Assert.DoesNotContain(": ", a[18] + a[19] + a[20]);
+        // Wind cut doubles the hero's hits (20 attack) while the clone's stay at half; afterwards they are back to normal.
+        double[] windCutHits = Numbers(a[14], @"FloatText[#\d]*/floatText: (\d+)");
+        Assert.True(windCutHits.Max() > 30 && windCutHits.Min() < 15);
+        Assert.True(Numbers(a[22], @"FloatText[#\d]*/floatText: (\d+)").Max() < 30);
+        Assert.Contains("clicked Canvas/gameRunPanel/skills/Skill1/OnSkillClick", a[23]);
+        Assert.Contains("tipText: Number is not enough!", a[24]);
+        Assert.Contains("ClonePlayer: object", a[26]);
         Assert.Contains("skill_clone_end", run.Err);
         Assert.Contains("int _releaseSkillCount=3", run.Prefs);
     }
