@@ -522,7 +522,7 @@ public class UResourceManager : Singleton<UResourceManager>
             else
             {
                 Debug.Log("池中预存对象不足：" + stringBuilder.ToString());
-                obj = CheckDynamicInstantiate(groupName, key);
+                return CheckDynamicInstantiate(groupName, key);
             }
         }
         else
@@ -530,7 +530,7 @@ public class UResourceManager : Singleton<UResourceManager>
             stringBuilder.Clear();
             stringBuilder.AppendFormat("组 {0} 中没有键名为 {1} 的缓存对象！", groupName, key);
             Debug.Log(stringBuilder.ToString());
-            obj = CheckDynamicInstantiate(groupName, key);
+            return CheckDynamicInstantiate(groupName, key);
         }
         if (null != obj)
         {

@@ -79,6 +79,11 @@ public class LibraryTests : IDisposable
         Assert.Contains(coin, Pool.GetSpawnedObjects());
         coin.transform.Recycle();
         Assert.False(coin.activeSelf || Pool.GetSpawnedObjects().Contains(coin));
+        Pool.AddPoolItem(new UResourceItem("load", "Flash", prefab, 0, true));
+        GameObject flash = Pool.Spawn("load", "Flash");
+        Assert.Single(Pool.GetSpawnedObjects(), spawned => spawned == flash);
+        Pool.ReSpawn(flash);
+        Assert.DoesNotContain(flash, Pool.GetSpawnedObjects());
         Pool.ReleaseGroup("load");
         Assert.Null(Pool.Spawn("load", "Gem"));
     }
