@@ -76,7 +76,7 @@ public class ControlsAndPromotionTests
         Assert.Contains("LTAdDetilUI/textDescribe: Test Game", run.Out);
         Assert.Contains("[sdk] open promotion 7 from ad position 208", run.Err);
         Assert.EndsWith("> show LTAdDetilUI\n> quit\nquit\n", run.Out);
-        Assert.Single(Directory.GetFiles(Path.Combine(dir, "ImageCache")));
+        Assert.Equal(File.ReadAllBytes(icon), File.ReadAllBytes(Assert.Single(Directory.GetFiles(Path.Combine(dir, "ImageCache")))));
         File.Delete(icon); // next time the icon comes from the cache
         Assert.Contains("LTAdButton/OnClick/title: Test Game", ExampleRun.Play("wait 1; show LTAdButton; quit", dir, "--promotion " + promotion).Out);
         ExampleRun none = ExampleRun.Play("click LTAdMoreButton/OnClick; show alertTipParent; quit");

@@ -1,7 +1,5 @@
 // Stand-in for UnityEngine's renderers, materials, shaders, textures and sprites (engine not available here): plain data, nothing is drawn.
 using System;
-using System.IO;
-using System.IO.Compression;
 
 namespace UnityEngine
 {
@@ -73,9 +71,11 @@ namespace UnityEngine
         public int height { get; internal set; }
     }
 
-    /// <summary>Size only: the pixels are not kept.</summary>
+    /// <summary>Size and the image bytes it was loaded with; the pixels are not decoded.</summary>
     public class Texture2D : Texture
     {
+        internal byte[] image;
+
         public Texture2D(int width, int height)
         {
             this.width = width;
@@ -94,60 +94,19 @@ namespace UnityEngine
                 && System.Text.Encoding.ASCII.GetString(data, 12, 4) == "IHDR";
             texture.width = png ? BigEndian(data, 16) : 8;
             texture.height = png ? BigEndian(data, 20) : 8;
+            texture.image = data;
             return png;
         }
 
-        /// <summary>A real PNG of the texture's size; as no pixels are kept, they are transparent.</summary>
+        /// <summary>The image the texture was loaded with, as it came.</summary>
         public static byte[] EncodeToPNG(this Texture2D texture)
         {
-            MemoryStream pixels = new MemoryStream();
-            using (ZLibStream zlib = new ZLibStream(pixels, CompressionLevel.Optimal, true))
-                zlib.Write(new byte[(texture.width * 4 + 1) * texture.height]);
-            byte[] header = new byte[13];
-            WriteBigEndian(header, 0, texture.width);
-            WriteBigEndian(header, 4, texture.height);
-            header[8] = 8;  // bits per channel
-            header[9] = 6;  // RGBA
-            MemoryStream png = new MemoryStream();
-            png.Write(pngSignature);
-            WriteChunk(png, "IHDR", header);
-            WriteChunk(png, "IDAT", pixels.ToArray());
-            WriteChunk(png, "IEND", new byte[0]);
-            return png.ToArray();
+            return texture.image;
         }
 
         static int BigEndian(byte[] data, int offset)
         {
             return data[offset] << 24 | data[offset + 1] << 16 | data[offset + 2] << 8 | data[offset + 3];
-        }
-
-        static void WriteBigEndian(byte[] data, int offset, int value)
-        {
-            for (int i = 0; i < 4; i++) data[offset + i] = (byte)(value >> (24 - 8 * i));
-        }
-
-        static void WriteChunk(Stream png, string type, byte[] data)
-        {
-            byte[] head = new byte[8];
-            WriteBigEndian(head, 0, data.Length);
-            System.Text.Encoding.ASCII.GetBytes(type, 0, 4, head, 4);
-            byte[] crc = new byte[4];
-            WriteBigEndian(crc, 0, (int)Crc32(head.AsSpan(4, 4), data));
-            png.Write(head);
-            png.Write(data);
-            png.Write(crc);
-        }
-
-        /// <summary>The CRC-32 PNG puts after each chunk, over its type and data.</summary>
-        static uint Crc32(ReadOnlySpan<byte> type, byte[] data)
-        {
-            uint crc = 0xFFFFFFFF;
-            for (int i = 0; i < type.Length + data.Length; i++)
-            {
-                crc ^= i < type.Length ? type[i] : data[i - type.Length];
-                for (int bit = 0; bit < 8; bit++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
-            }
-            return ~crc;
         }
     }
 
