@@ -7,12 +7,10 @@ public class DamageInfo
 {
     public double damage;
     public DamageType damageType;
-    public GameObject source;
 
     public DamageInfo(double _damage, DamageType _damageType, GameObject _source)
     {
         damage = _damage;
         damageType = _damageType;
-        source = _source;
     }
 }

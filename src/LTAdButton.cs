@@ -114,7 +114,13 @@ public class LTAdButton : MonoBehaviour, IDownTexture
     {
         if (adType != LTADButtonType.动画)
         {
-            GMGSDK.GetGamePromotionData(true, (int)adPos, (datas) => { if (datas != null && datas.Count > 0) data = datas[0]; });
+            GMGSDK.GetGamePromotionData(true, (int)adPos, (datas) =>
+            {
+                if (datas != null && datas.Count > 0)
+                {
+                    data = datas[0];
+                }
+            });
             return;
         }
 

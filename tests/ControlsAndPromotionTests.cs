@@ -33,16 +33,18 @@ public class ControlsAndPromotionTests
         Assert.EndsWith("> show toggleContent\nCanvas/gameRunPanel/toggleContent: object\nCanvas/gameRunPanel/toggleContent/Gyro2: Gyro 2\n> quit\nquit\n", run.Out);
     }
 
+    /// <summary>libfaketime (Debian's faketime package), preloaded to set the example's clock.</summary>
+    static string FakeTime { get { return "LD_PRELOAD=" + Directory.GetDirectories("/usr/lib").Select(d => Path.Combine(d, "faketime", "libfaketime.so.1")).First(File.Exists); } }
+
     [Fact]
     public void J17_OfflineRewardAfterTimeAway()
     {
-        string library = Directory.GetDirectories("/usr/lib").Select(d => Path.Combine(d, "faketime", "libfaketime.so.1")).First(File.Exists);
         string dir = ExampleRun.DataDirWith("int isFirstInGame=1", "int 0Ross=10");
         string clock = Path.Combine(dir, "faketime");
         File.WriteAllText(clock, "+0");
         // Started (the start resumes) and paused at once: nothing; resumed, then paused 40,000 s later.
         ExampleRun run = ExampleRun.PlayInTwo("pause; show alertTipParent; resume | pause; show alertTipParent; quit", "resumed",
-            () => File.WriteAllText(clock, "+40000"), dir, "", "LD_PRELOAD=" + library, "FAKETIME_TIMESTAMP_FILE=" + clock, "FAKETIME_NO_CACHE=1");
+            () => File.WriteAllText(clock, "+40000"), dir, "", FakeTime, "FAKETIME_TIMESTAMP_FILE=" + clock, "FAKETIME_NO_CACHE=1");
         Assert.Contains("> show alertTipParent\nCanvas/alertTipParent: object\n> resume\n", run.Out);
         Assert.Contains("AlertTip/tipText: Offline reward 7200coins", run.Out); // base 10 × 2 × 360 minutes (capped at 6 h)
         Assert.Contains("string _userCoin=7260", run.Prefs);
@@ -52,13 +54,15 @@ public class ControlsAndPromotionTests
     [Fact]
     public void J18_QuitPanelAndTimeTest()
     {
-        int stamp = (int)(DateTime.Now - new DateTime(1970, 1, 1, 8, 0, 0)).TotalSeconds - 100;
-        ExampleRun run = ExampleRun.Play("click OnQuitClick; show quitPanel; click OnCancelClick; click OnConfirmQuitClick; click OnTimeTestClick; "
-            + "click OnQuitClick; click OnConfirmQuitClick; show", ExampleRun.DataDirWith("int isFirstInGame=1", "int DateTimeSpan=" + stamp));
+        // The example's clock stands still at noon on 1 June 2026 (local time), saved 100 s before.
+        int stamp = (int)(new DateTime(2026, 6, 1, 12, 0, 0) - new DateTime(1970, 1, 1, 8, 0, 0)).TotalSeconds - 100;
+        ExampleRun run = ExampleRun.PlayInTwo("click OnQuitClick; show quitPanel; click OnCancelClick; click OnConfirmQuitClick; click OnTimeTestClick; "
+            + "click OnQuitClick; click OnConfirmQuitClick; show", null, null, ExampleRun.DataDirWith("int isFirstInGame=1", "int DateTimeSpan=" + stamp), "",
+            FakeTime, "FAKETIME=2026-06-01 12:00:00", "DONT_FAKE_MONOTONIC=1");
         Assert.Contains("quitPanel/OnConfirmQuitClick: button interactable", run.Out);
         Assert.Contains("hidden: OnConfirmQuitClick", run.Out);
-        Assert.InRange(int.Parse(Regex.Match(run.Err, @"(-?\d+)秒").Groups[1].Value), 100, 102);
-        Assert.InRange(int.Parse(Regex.Match(run.Prefs, @"int DateTimeSpan=(\d+)").Groups[1].Value), stamp + 100, stamp + 102);
+        Assert.Contains(": 100秒", run.Err);
+        Assert.Contains("int DateTimeSpan=" + (stamp + 100), run.Prefs);
         Assert.EndsWith("clicked Canvas/mainMenu/quitPanel/OnConfirmQuitClick\nquit\n", run.Out);
     }
 

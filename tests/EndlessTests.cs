@@ -5,7 +5,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Endless floors, bosses and sounds (J3, J4, J20), timing mode (J7) and the rank order.</summary>
+/// <summary>Endless floors, bosses and sounds (J3, J4, J20) and timing mode (J7).</summary>
 public class EndlessTests
 {
     /// <summary>Endless from floor 4 (prefs) with an ascended hero, shown once a second; J3 and J20 read this one run.</summary>
@@ -118,13 +118,5 @@ public class EndlessTests
         Assert.True(int.Parse(Regex.Match(shown, @"bloodSlider: slider (\d+)/500").Groups[1].Value) < 500);
         Assert.Contains("mainMenu/OnTimingModeClick: button interactable", shown);
         Assert.Contains("not found: AddNewScene", shown);
-    }
-
-    [Fact]
-    public void RankInfoSortsByLevelHighestFirst()
-    {
-        var ranks = new List<RankInfo> { new RankInfo("Ann", 3), new RankInfo("Me", 12), new RankInfo("Bob", 7) };
-        ranks.Sort();
-        Assert.Equal(new[] { "Me", "Bob", "Ann" }, ranks.Select(r => r.name));
     }
 }

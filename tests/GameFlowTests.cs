@@ -120,37 +120,4 @@ public class GameFlowTests
         Assert.DoesNotContain("AchieveItem", back);
         Assert.Contains("OnAchievePanelClick/achieveRed: !", back);
     }
-
-    [Fact]
-    public void AchievementTiersMoveOneAtATimeAndReceivingClampsAtTheLast()
-    {
-        var go = new GameObject("achievements");
-        AchievementManager manager = go.AddComponent<AchievementManager>();
-        AchievementSystem system = go.AddComponent<AchievementSystem>();
-        var hidden = new GameObject("panel");
-        hidden.SetActive(false);
-        GameRunPanel.instance = hidden.AddComponent<GameRunPanel>();
-        GameRunPanel.instance.achieveRed = new GameObject("achieveRed");
-        CommonDefine.KillBossCount = 60;
-        AchievementGather boss = manager.GetAchieveGroup(AchievementType.Achievement_KillBoss);
-
-        // 60 kills pass the tiers 1, 5, 20 and 50, but a call completes only the current tier.
-        system.CalculateCurrentAchieveProcess(AchievementType.Achievement_KillBoss);
-        system.CalculateCurrentAchieveProcess(AchievementType.Achievement_KillBoss);
-        Assert.True(boss.isComplete);
-        Assert.Equal(0, boss.currentIndex);
-        system.OnReceive(boss);
-        Assert.Equal(1, boss.currentIndex);
-        Assert.Equal(5d, boss.nextItem.Count);
-        Assert.False(boss.isComplete);
-        system.CalculateCurrentAchieveProcess(AchievementType.Achievement_KillBoss);
-        Assert.True(boss.isComplete);
-        Assert.Equal(1, boss.currentIndex);
-
-        for (int i = 0; i < 5; i++) system.OnReceive(boss);
-        Assert.Equal(boss.totalProcess, boss.currentIndex);
-        Assert.Same(boss.achievementInfo.AchieveItems[boss.totalProcess], boss.nextItem);
-        Assert.True(boss.isReceive);
-        Assert.True(boss.isComplete);
-    }
 }

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -14,7 +15,10 @@ public class JobTests
         Assert.Contains("[audio] bgAudioSource: bgm", first.Err);
         Assert.Contains("int 0Hero=1", first.Prefs);
         Assert.Contains("string 3Wind Cut=3", first.Prefs);
+        // The second run keeps what the first seeded and was changed since.
+        File.WriteAllText(Path.Combine(first.DataDir, "PlayerPrefs.txt"), first.Prefs.Replace("string 3Wind Cut=3", "string 3Wind Cut=7"));
         ExampleRun second = ExampleRun.Play("quit", first.DataDir);
         Assert.DoesNotContain("Error", second.Err);
+        Assert.Contains("string 3Wind Cut=7", second.Prefs);
     }
 }

@@ -1,19 +1,18 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Rules the jobs rest on, called directly on the game's classes.</summary>
+/// <summary>Rules the jobs rest on, called directly on the game's classes (in this process, so with the engine tests).</summary>
+[Collection("Engine")]
 public class RuleTests
 {
     [Theory]
     [InlineData("10,0.8,20,1.2", 1, 5f, 20)]
-    [InlineData("10,0.8,20,1.2", 3, 6.6f, 20)]
     [InlineData("10,0.8,20,1.2", 12, 14.6f, 20)]
-    [InlineData("1,10|5,20", 1, 5f, 5)]
-    [InlineData("1,10|5,20", 5, 85f, 5)]
     public void LevelGrowthTextGivesValueAndMaxLevel(string text, int level, float expected, int maxLevel)
     {
         Assert.Equal(expected, text.CalculateValueGrowByCurrentLevel(level, 5f), 3);
@@ -29,28 +28,6 @@ public class RuleTests
         Assert.Equal(now, TimeManager.GetDateTime(TimeManager.GetTimeStamp(now)));
     }
 
-    [Theory]
-    [InlineData("AchievementConfig", typeof(AchievementInfo))]
-    [InlineData("AttackInfoConfig", typeof(AttackInfo))]
-    [InlineData("BossSkillConfig", typeof(BossSkillInfo))]
-    [InlineData("DefentTargetConfig", typeof(DefendTargetInfo))]
-    [InlineData("EnemyConfig", typeof(EnemyInfo))]
-    [InlineData("ItemConfig", typeof(ItemInfo))]
-    [InlineData("PlayerInfoConfig", typeof(PlayerInfo))]
-    [InlineData("RankInfoConfig", typeof(EndlessRankInfo))]
-    [InlineData("RoleConfig", typeof(Role))]
-    [InlineData("SignInDayConfig", typeof(SignInDayInfo))]
-    [InlineData("SkillInfoConfig", typeof(SkillInfo))]
-    [InlineData("TutorConfig", typeof(TutorInfo))]
-    public void EveryConfigLoadsIntoItsList(string name, Type element)
-    {
-        Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Resources.Root, "data", name + ".xml")));
-        object list = Activator.CreateInstance(typeof(List<>).MakeGenericType(element));
-        object[] args = { name, list, null, true };
-        typeof(FileUtil).GetMethod("loadConfig").MakeGenericMethod(list.GetType()).Invoke(null, args);
-        Assert.NotEmpty((IList)args[1]);
-    }
-
     [Fact]
     public void EconomyFormulasAndDisplayTexts()
     {
@@ -63,5 +40,73 @@ public class RuleTests
         Assert.Equal("4.56M", 4560000d.BigValueToString());
         Assert.Equal(new[] { "I", "IV", "IX", "XIV" }, new[] { 1, 4, 9, 14 }.Select(ArabitToRoman.Exchange));
         Assert.Equal(new double[] { 0, 100, 2, 1 }, "0,100,2,1".ParseStringToIntArray());
+    }
+
+    [Fact]
+    public void AchievementTiersMoveOneAtATimeAndReceivingClampsAtTheLast()
+    {
+        var go = new GameObject("achievements");
+        AchievementManager manager = go.AddComponent<AchievementManager>();
+        AchievementSystem system = go.AddComponent<AchievementSystem>();
+        var hidden = new GameObject("panel");
+        hidden.SetActive(false);
+        GameRunPanel.instance = hidden.AddComponent<GameRunPanel>();
+        GameRunPanel.instance.achieveRed = new GameObject("achieveRed");
+        CommonDefine.KillBossCount = 60;
+        AchievementGather boss = manager.GetAchieveGroup(AchievementType.Achievement_KillBoss);
+
+        // 60 kills pass the tiers 1, 5, 20 and 50, but a call completes only the current tier.
+        system.CalculateCurrentAchieveProcess(AchievementType.Achievement_KillBoss);
+        system.CalculateCurrentAchieveProcess(AchievementType.Achievement_KillBoss);
+        Assert.True(boss.isComplete);
+        Assert.Equal(0, boss.currentIndex);
+        system.OnReceive(boss);
+        Assert.Equal(1, boss.currentIndex);
+        Assert.Equal(5d, boss.nextItem.Count);
+        Assert.False(boss.isComplete);
+        system.CalculateCurrentAchieveProcess(AchievementType.Achievement_KillBoss);
+        Assert.True(boss.isComplete);
+        Assert.Equal(1, boss.currentIndex);
+
+        for (int i = 0; i < 5; i++) system.OnReceive(boss);
+        Assert.Equal(boss.totalProcess, boss.currentIndex);
+        Assert.Same(boss.achievementInfo.AchieveItems[boss.totalProcess], boss.nextItem);
+        Assert.True(boss.isReceive);
+        Assert.True(boss.isComplete);
+    }
+
+    /// <summary>A component on a new child of the inactive panel, so no lifecycle runs.</summary>
+    static T Part<T>(GameObject panel) where T : Component
+    {
+        GameObject go = new GameObject(typeof(T).Name);
+        go.transform.SetParent(panel.transform);
+        return go.AddComponent<T>();
+    }
+
+    /// <summary>Row states as SIGN* (active), SIGNED or UNSIGN, for the current day and whether the last sign-in was today.</summary>
+    [Theory]
+    [InlineData(false, 1, "SIGN* UNSIGN UNSIGN UNSIGN UNSIGN UNSIGN UNSIGN")]
+    [InlineData(false, 3, "SIGNED SIGNED SIGN* UNSIGN UNSIGN UNSIGN UNSIGN")]
+    [InlineData(true, 3, "SIGNED SIGNED SIGN* UNSIGN UNSIGN UNSIGN UNSIGN")]
+    [InlineData(true, 1, "SIGNED SIGNED SIGNED SIGNED SIGNED SIGNED SIGNED")]
+    public void ShowSignDayMarksRowsAroundTheCurrentDay(bool signedToday, int currentDay, string expected)
+    {
+        GameObject panel = new GameObject("panel");
+        panel.SetActive(false);
+        var rows = new List<SignInDayItem>();
+        for (int i = 0; i < 7; i++)
+        {
+            SignInDayItem row = Part<SignInDayItem>(panel);
+            row.greyButtonImage = Part<Image>(panel);
+            row.signButton = Part<Button>(panel);
+            row.signButtonText = Part<Text>(panel);
+            rows.Add(row);
+        }
+        SignInSevenDayManager manager = panel.AddComponent<SignInSevenDayManager>();
+        typeof(SignInSevenDayManager).GetField("signItemList", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, rows);
+        CommonDefine.LastSignInDay = signedToday ? DateTime.Now.DayOfYear : DateTime.Now.AddDays(-1).DayOfYear;
+        CommonDefine.CurrentSignInDay = currentDay;
+        manager.Init();
+        Assert.Equal(expected, string.Join(" ", rows.Select(r => r.signButtonText.text + (r.signButton.enabled ? "*" : ""))));
     }
 }

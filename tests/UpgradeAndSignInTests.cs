@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
-using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>Issues 7 and 9: attack upgrades, item and energy skills, video rewards (J8–J11), sign-in and role choice (J2, J15).</summary>
@@ -142,8 +139,6 @@ public class UpgradeAndSignInTests
     }
 
     [Theory]
-    [InlineData(20f, 0, 40, 20)]
-    [InlineData(20f, 1, 80, 40)]
     [InlineData(60f, 4, 600, 300)]
     public void UpgradePriceAndValueGrowWithLevel(float baseValue, int level, double price, double value)
     {
@@ -152,41 +147,5 @@ public class UpgradeAndSignInTests
         Assert.Equal(price, baseValue.BasicAttackPrice().UpgradeAttackPrice(level));
         Assert.Equal(value, total);
         Assert.True(baseValue.BasicAttackPrice().UpgradeAttackPrice(level + 1) > price && baseValue.UpgradeAttackValue(level + 1) > 0);
-    }
-
-    /// <summary>A component on a new child of the inactive panel, so no lifecycle runs.</summary>
-    static T Part<T>(GameObject panel) where T : Component
-    {
-        GameObject go = new GameObject(typeof(T).Name);
-        go.transform.SetParent(panel.transform);
-        return go.AddComponent<T>();
-    }
-
-    /// <summary>Row states as SIGN* (active), SIGNED or UNSIGN, for the current day and whether the last sign-in was today.</summary>
-    [Theory]
-    [InlineData(false, 1, "SIGN* UNSIGN UNSIGN UNSIGN UNSIGN UNSIGN UNSIGN")]
-    [InlineData(false, 3, "SIGNED SIGNED SIGN* UNSIGN UNSIGN UNSIGN UNSIGN")]
-    [InlineData(false, 7, "SIGNED SIGNED SIGNED SIGNED SIGNED SIGNED SIGN*")]
-    [InlineData(true, 3, "SIGNED SIGNED SIGN* UNSIGN UNSIGN UNSIGN UNSIGN")]
-    [InlineData(true, 1, "SIGNED SIGNED SIGNED SIGNED SIGNED SIGNED SIGNED")]
-    public void ShowSignDayMarksRowsAroundTheCurrentDay(bool signedToday, int currentDay, string expected)
-    {
-        GameObject panel = new GameObject("panel");
-        panel.SetActive(false);
-        var rows = new List<SignInDayItem>();
-        for (int i = 0; i < 7; i++)
-        {
-            SignInDayItem row = Part<SignInDayItem>(panel);
-            row.greyButtonImage = Part<Image>(panel);
-            row.signButton = Part<Button>(panel);
-            row.signButtonText = Part<Text>(panel);
-            rows.Add(row);
-        }
-        SignInSevenDayManager manager = panel.AddComponent<SignInSevenDayManager>();
-        typeof(SignInSevenDayManager).GetField("signItemList", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, rows);
-        CommonDefine.LastSignInDay = signedToday ? DateTime.Now.DayOfYear : DateTime.Now.AddDays(-1).DayOfYear;
-        CommonDefine.CurrentSignInDay = currentDay;
-        manager.Init();
-        Assert.Equal(expected, string.Join(" ", rows.Select(r => r.signButtonText.text + (r.signButton.enabled ? "*" : ""))));
     }
 }

@@ -18,8 +18,6 @@ namespace UnityEngine
 
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
 
-        public bool CompareTag(string value) { return owner.CompareTag(value); }
-
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
 
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
@@ -27,8 +25,6 @@ namespace UnityEngine
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
-
-        public void SendMessage(string methodName, object value = null) { owner.SendMessage(methodName, value); }
 
         /// <summary>Per-frame work of a stand-in component (after Update and coroutines).</summary>
         internal virtual void EngineUpdate(float deltaTime) { }

@@ -7,7 +7,6 @@ namespace UnityEngine
 
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         /// <summary>Unscaled seconds since start, advanced by the loop (not the wall clock).</summary>
@@ -18,7 +17,6 @@ namespace UnityEngine
         internal static void Advance(float step)
         {
             frameCount++;
-            unscaledDeltaTime = step;
             deltaTime = step * timeScale;
             unscaledTime += step;
             time += deltaTime;

@@ -24,7 +24,7 @@ namespace UnityEngine
             get
             {
                 enabledCameras.RemoveAll(camera => camera == null);
-                return enabledCameras.Find(camera => camera.CompareTag("MainCamera"));
+                return enabledCameras.Find(camera => camera.tag == "MainCamera");
             }
         }
 

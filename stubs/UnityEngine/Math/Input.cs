@@ -1,6 +1,4 @@
-// Stand-in for UnityEngine's Input, Touch and TouchPhase (engine not available here): the host sets touches, mouse, axes and acceleration.
-using System.Collections.Generic;
-
+// Stand-in for UnityEngine's Input, Touch and TouchPhase (engine not available here): the host sets touches and mouse.
 namespace UnityEngine
 {
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -18,7 +16,6 @@ namespace UnityEngine
     public static class Input
     {
         static Touch[] currentTouches = new Touch[0];
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static int touchCount { get { return currentTouches.Length; } }
 
@@ -26,19 +23,15 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; private set; }
 
-        /// <summary>The axis value the host set, 0 otherwise.</summary>
-        public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float value) ? value : 0f; }
+        /// <summary>This host has no axes: 0.</summary>
+        public static float GetAxis(string axisName) { return 0f; }
 
-        public static Vector3 acceleration { get; private set; }
+        public static Vector3 acceleration { get; }
 
         /// <summary>Host: the pointer's screen position.</summary>
         public static void SetMouse(Vector3 position) { mousePosition = position; }
 
         /// <summary>Host: the touches of the coming frames (none: no finger down).</summary>
         public static void SetTouches(params Touch[] touches) { currentTouches = touches ?? new Touch[0]; }
-
-        public static void SetAxis(string axis, float value) { axes[axis] = value; }
-
-        public static void SetAcceleration(Vector3 value) { acceleration = value; }
     }
 }
