@@ -100,7 +100,8 @@ public class EndlessTests
         Assert.True(kills[0] > 0 && kills[1] > kills[0]);
         Assert.Contains("gameOverPanel/singleScoreText: Kill", shown);
         Assert.Contains("gameOverPanel/singleGameScore: " + kills[1] + "\n", shown);
-        string first = shown.Substring(0, shown.LastIndexOf("> show gameOverPanel"));
+        int secondSettlement = shown.LastIndexOf("> show gameOverPanel");
+        string first = shown.Substring(0, secondSettlement);
         MatchCollection names = Regex.Matches(first, @"rankItem#\d+/nameText: (.*)\n");
         int[] scores = Regex.Matches(first, @"rankItem#\d+/highestFloor: (\d+)").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
         Assert.Equal(20, names.Count);
@@ -109,7 +110,7 @@ public class EndlessTests
         Assert.Equal(scores.OrderByDescending(s => s), scores);
         Assert.Equal(2, Regex.Matches(shown, "countDownText: Ready").Count);
         Assert.Equal(0, kills[2]);
-        string again = shown.Substring(shown.LastIndexOf("> show gameOverPanel"));
+        string again = shown.Substring(secondSettlement);
         Assert.Contains("gameOverPanel/singleGameScore: " + kills[3] + "\n", again);
         Assert.Contains("gameOverPanel/myScore: " + kills[3] + "\n", again);
         Assert.Equal(20, Regex.Matches(again, @"rankItem#\d+/nameText").Count);
