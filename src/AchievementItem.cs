@@ -20,7 +20,7 @@ public class AchievementItem : MonoBehaviour
         schedule.GetComponent<ImageProgress>().BindData(gather);
         desciption.text = gather.achievementInfo.GetCompleteDesc();
         currentSchedule.text = System.Math.Floor(gather.currentSchedule) + "/" + System.Math.Floor(gather.nextItem.Count);
-        levelText.text = ArabitToRoman.Exchange(gather.tempShowIndex + 1);
+        levelText.text = ArabitToRoman.Exchange(gather.currentIndex + 1);
         if (gather.isComplete)
         {
             currentSchedule.text = "完成!";

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 ///  攻击升级按钮长按
 /// </summary>
-public class AttackUpgradeButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IDragHandler
+public class AttackUpgradeButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerExitHandler, IDragHandler
 {
 
     //中间间隔时间

@@ -1,7 +1,7 @@
 /*
  * Runs boss skills against the player and the scene: summoning minions after a one-second camera
  * shake, and a prison that stops the player by zeroing its agent speed for five seconds and then
- * restores the speed saved in targetSpeed.
+ * restores the speed saved in targetSpeed; a cast on a player already held keeps the saved speed.
  */
 using DG.Tweening;
 using System.Collections;
@@ -19,8 +19,8 @@ public class BossSkillManager : MonoBehaviour {
     private Camera mainCamera;
 
     /// <summary>
-    /// Single slot for the speed saved by Skill_InPrison; the restore coroutine reads it back, so
-    /// it holds the value from the most recent call.
+    /// Single slot for the speed saved by Skill_InPrison; the restore coroutine reads it back. A
+    /// cast while the player is held (speed 0) leaves it as it is.
     /// </summary>
     private float targetSpeed = 0;
 
@@ -53,7 +53,10 @@ public class BossSkillManager : MonoBehaviour {
     /// <param name="_playerControl"></param>
     public void Skill_InPrison(PlayerControl _playerControl)
     {
-        targetSpeed = _playerControl.agent.speed;
+        if (_playerControl.agent.speed != 0)
+        {
+            targetSpeed = _playerControl.agent.speed;
+        }
         _playerControl.agent.speed = 0;
         MonsterPointerManager.instance.CreateEffect(_playerControl.transform.position,"Prefabs/EffectPrefabs/InPrison",5);
         StartCoroutine(Skill_InPrison_Out(_playerControl));

@@ -63,7 +63,7 @@ public class ChooseRoleControl : MonoBehaviour, IBeginDragHandler, IDragHandler,
     {
         playerInfoList = PlayerInfoManager.instance.GetPlayerInfoList();
         playerInfo = playerInfoList[UserDefine.UserID];
-        GameObject item = new GameObject();
+        GameObject item = null;
         ChooseRoleItem chooseRoleItem = null;
         if (playerInfoList != null && playerInfoList.Count > 0)
         {
@@ -170,8 +170,8 @@ public class ChooseRoleControl : MonoBehaviour, IBeginDragHandler, IDragHandler,
         float scale = 0;
 
         float distance = Mathf.Abs(_trans.localPosition.x - centerTransform.localPosition.x);
-        // This is a linear falloff from 1 at the centre to 0 at maxDistanceX.
-        float index = 1 - distance / maxDistanceX;
+        // This is a linear falloff from 1 at the centre to 0 at maxDistanceX and beyond.
+        float index = Mathf.Max(0, 1 - distance / maxDistanceX);
         scale = Mathf.Cos(index * pi);
         _trans.DOScale(index * maxScale, 0.1f);
     }

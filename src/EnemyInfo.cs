@@ -93,19 +93,19 @@ public class EnemyInfo
         return string.Empty;
     }
     /// <summary>
-    /// Returns the 1-based _index-th entry as a float, but only when _index is below the entry
-    /// count; for example "1.5,2,3" with _index 2 gives 2. Every other index gives 0.
+    /// Returns the 1-based _index-th entry as a float, but only when _index is at most the entry
+    /// count; for example "1.5,2,3" with _index 3 gives 3. Every other index gives 0.
     /// </summary>
     private float GetNumberFromText(string _text, int _index)
     {
         string[] strText = _text.Split(',');
-        if (_index < strText.Length)
+        if (_index <= strText.Length)
         {
             for (int i = 0; i < strText.Length; i++)
             {
                 if (i == _index - 1)
                 {
-                    return float.Parse(strText[i]);
+                    return float.Parse(strText[i], System.Globalization.CultureInfo.InvariantCulture);
                 }
             }
         }

@@ -86,7 +86,7 @@ public static class Extension
             float step = 0;
             for (int i = 0; i + 1 < strArr.Length; i += 2)
             {
-                step = float.Parse(strArr[i + 1]);
+                step = float.Parse(strArr[i + 1], System.Globalization.CultureInfo.InvariantCulture);
                 if (level <= int.Parse(strArr[i]))
                 {
                     break;

@@ -149,13 +149,13 @@ public class GameController : MonoBehaviour
     }
 
     /// <summary>
-    /// Unity passes true when the application pauses and false when it resumes. A false call with
-    /// the flag clear records a timestamp and a base coin value; a later true call with the flag
-    /// set turns the elapsed time into a reward.
+    /// Unity passes true when the application pauses and false when it resumes. A true call with
+    /// the flag clear records a timestamp and a base coin value; a later false call with the flag
+    /// set turns the time away into a reward.
     /// </summary>
     void OnApplicationPause(bool isPause)
     {
-        if (!isPause)
+        if (isPause)
         {
             if (!applicationPause)
             {

@@ -206,7 +206,7 @@ public class GameOverPanel : MonoBehaviour {
 	private void RankListByType(int _selfValue)
 	{
 		int index = UnityEngine.Random.Range(0, rankInfoList.Count + 1);
-		if (CommonDefine.HighestFloor > 3)
+		if (_selfValue > 3)
 		{
 			myRank.text = (index + 1).ToString();
 		}
@@ -221,7 +221,7 @@ public class GameOverPanel : MonoBehaviour {
 			}
 			else if (i > index)
 			{
-				rankInfoList[i].highestLevel = UnityEngine.Random.Range(1, _selfValue);
+				rankInfoList[i].highestLevel = UnityEngine.Random.Range(0, _selfValue);
 			}
 		}
 
@@ -243,7 +243,7 @@ public class GameOverPanel : MonoBehaviour {
 			item.transform.localScale = Vector3.one;
 			item.transform.localPosition = new Vector3(0, item.transform.localPosition.y, 0);
 			item.GetComponent<RankItem>().Init(i + 1, endlessRankInfoList[i].name, endlessRankInfoList[i].highestLevel);
-			if (endlessRankInfoList[i].name == "Me" && CommonDefine.HighestFloor > 3)
+			if (endlessRankInfoList[i].name == myName && CommonDefine.HighestFloor >= 3)
 			{
 				myRank.text = (i + 1).ToString();
 			}

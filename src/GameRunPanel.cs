@@ -248,7 +248,7 @@ public class GameRunPanel : MonoBehaviour
                 if (countDownTime <= 0)
                 {
                     nearlyNoTime = 11;
-                    countDownTime = 61f;
+                    countDownTime = 0;
                     countDownOver = true;
                     CommonDefine.CurrentGameState = Game_State.Game_Over;
                     GameController.instance.OnGameOver();
@@ -306,8 +306,7 @@ public class GameRunPanel : MonoBehaviour
         pos = mainCamera.WorldToScreenPoint(defendTarget.transform.position);
         pos.x *= 720.0f / Screen.width;
         pos.y *= 1280.0f / Screen.height;
-        float scaleRate = Screen.height / 1280f;
-        Vector3 posNew = new Vector2(pos.x - Screen.width / scaleRate * 0.5f, pos.y - 1280f/2 + 150);
+        Vector3 posNew = new Vector2(pos.x - 720f/2, pos.y - 1280f/2 + 150);
         bloodSlider.gameObject.transform.localPosition = posNew;
     }
 
@@ -744,7 +743,7 @@ public class GameRunPanel : MonoBehaviour
                 splash.DOColor(new Color(1, 1, 1, 0), 1f).OnComplete(() =>
                 {
                     splashImage.gameObject.SetActive(false);
-                    maskCollider.SetActive(true);
+                    maskCollider.SetActive(false);
                     splash.transform.localPosition = new Vector3(splash.transform.localPosition.x, splashPosY, splash.transform.localPosition.z);
                 });
             });

@@ -44,7 +44,7 @@ using System.Collections.Generic;
                 }
             }
 
-            var uiElementHeight = topY - bottomY;
+            var uiElementHeight = Mathf.Max(topY - bottomY, Mathf.Epsilon);
 
             for (int i = start; i < end; ++i) {
                 UIVertex uiVertex = vertexList[i];

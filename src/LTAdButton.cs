@@ -89,7 +89,7 @@ public class LTAdButton : MonoBehaviour, IDownTexture
         switch (adType)
         {
             case LTADButtonType.按钮跳转:
-                if (data.clickEvt != null)
+                if (data != null && data.clickEvt != null)
                 {
                     data.clickEvt((int)adPos);
                 }

@@ -8,18 +8,23 @@ public class MainMenuPanel : MonoBehaviour {
 
     public GameObject quitPanel;
     private AsyncOperation asyn;
+    private bool isLoading;
 
     void OnEnable() { 
         IOSADManager.ShowVideo(PageID.主界面_插屏,null);
     }
 	
     public void OnTimingModeClick() {
+        if (isLoading) { return; }
+        isLoading = true;
         CommonDefine.CurrentGameType = GameType.TimingMode;
         CoinManager.instance.InitSingleCoin();
         LoadSceneManager.instance.AsyncAddScenes(1, HideUI);
     }
 
     public void OnEndLessModeClick() {
+        if (isLoading) { return; }
+        isLoading = true;
         CoinManager.instance.InitSingleCoin();
         CommonDefine.CurrentGameType = GameType.EndlessLevelType;
         CommonDefine.CurrentGameState = Game_State.Game_OpenCG;
@@ -29,6 +34,7 @@ public class MainMenuPanel : MonoBehaviour {
     }
 
     void HideUI() {
+        isLoading = false;
         gameRunPanel.SetActive(true);
         this.gameObject.SetActive(false);
         GameRunPanel.instance.Init();

@@ -762,7 +762,7 @@ public class MonsterPointerManager : MonoBehaviour {
     /// 根据层管理器，生成怪物
     /// </summary>
     private void CreateZombieByLevelManager() {
-        if (monsterList.Count > maxMonsterNum) {
+        if (monsterList.Count >= maxMonsterNum) {
             return;
         }
 
@@ -777,7 +777,8 @@ public class MonsterPointerManager : MonoBehaviour {
                 enemyId = 100 + UnityEngine.Random.Range(1, 3);
                 CommonDefine.CurrentGameState = Game_State.Game_Pause;
                 MusicManager.instance.PlayGameSound("BossCome", false);
-                UIManager.instance.ShowBossComeTip("WARNING!BOSS APPEAR!", delegate (int _p) { BOSSCome(enemyId); }, enemyId);
+                MonsterPoint bossBornPoint = zombiePot[zombieNum].zombieBornPoint;
+                UIManager.instance.ShowBossComeTip("WARNING!BOSS APPEAR!", delegate (int _p) { BOSSCome(bossBornPoint, enemyId); }, enemyId);
             } else {
                 CreateZombieByFloor(zombiePot[zombieNum].zombieBornPoint, enemyId);
             }
@@ -796,9 +797,9 @@ public class MonsterPointerManager : MonoBehaviour {
         }
     }
 
-    private void BOSSCome(int _id) {
+    private void BOSSCome(MonsterPoint _bornPoint, int _id) {
         CommonDefine.CurrentGameState = Game_State.Game_Run;
-        CreateBoss(zombiePot[zombieNum].zombieBornPoint, _id);
+        CreateBoss(_bornPoint, _id);
     }
     private int zombieNum;
 

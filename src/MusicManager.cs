@@ -46,7 +46,7 @@ public class MusicManager : MonoBehaviour
         string[] strText = Resources.Load<TextAsset>("Audio/MusicData").text.Split('\n');
         for (int i = 0; i < strText.Length; i++)
         {
-            if (string.IsNullOrEmpty(strText[i])) { continue; }
+            if (string.IsNullOrEmpty(strText[i].Replace("\r", string.Empty))) { continue; }
             string[] strKeyText = strText[i].Split(':');
             if (!string.IsNullOrEmpty(strKeyText[1]))
             {

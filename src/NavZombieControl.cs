@@ -172,7 +172,7 @@ public class NavZombieControl : MonoBehaviour
         zombieAnimator.SetInteger("DeadType", UnityEngine.Random.Range(0, 6));
         lieDownTime = 1.8f;
 
-        zombieMaxBlood = Extension.NormalZombieBlood(enemyInfo.HP, CommonDefine.CurrentFloor + 1);
+        zombieMaxBlood = Extension.NormalZombieBlood(enemyInfo.HP, CommonDefine.CurrentFloor + 1) * _hpRates;
         currentHealth = zombieMaxBlood;
         zombieAttackValue = enemyInfo.AttackValue * _attackRates;
 

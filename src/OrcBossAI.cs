@@ -29,7 +29,7 @@ public class OrcBossAI : NavZombieControl
         currentSkillTime = releaseSkillTime;
         releaseSkillSuccess = false;
         skillIDArray = BossSkillInfoManager.instance.ParseSkillID(enemyInfo.EnemySkillID);
-        zombieMaxBlood = Extension.GetBossBlood(enemyInfo.HP, CommonDefine.CurrentFloor);
+        zombieMaxBlood = Extension.GetBossBlood(enemyInfo.HP, CommonDefine.CurrentFloor) * _hpRates;
         currentHealth = zombieMaxBlood;
         state = EnemyState.None;
         nextState = EnemyState.None;

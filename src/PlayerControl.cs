@@ -392,6 +392,7 @@ public class PlayerControl : MonoBehaviour
         {
             model.transform.parent = null;
             UResourceManager.ReSpawn(model);
+            model = null;
         }
     }
 
@@ -623,6 +624,7 @@ public class PlayerControl : MonoBehaviour
                 if (n.currentInterval <= 0)
                 {
                     damageInfo.damage = attackValue;
+                    damageInfo.damageType = DamageType.AttackDamage;
                     n.ApplyDamage(damageInfo);
                     n.currentInterval = damageMaxInterval * (1 + (1 - spinSpeedRate));
                 }
@@ -643,6 +645,7 @@ public class PlayerControl : MonoBehaviour
                     continue;
                 }
                 damageInfo.damage = attackValue * CommonDefine.TotalAdditionRatio + _damage;
+                damageInfo.damageType = DamageType.AttackDamage;
                 nav.ApplyDamage(damageInfo);
             }
         }

@@ -63,8 +63,9 @@ public class PlayerInfoManager : MonoBehaviour
 
     public void AddPlayerPropertyList(PlayerInfo _playerInfo)
     {
-        if (_playerInfo != null && propList.Count <= 0)
+        if (_playerInfo != null)
         {
+            propList.Clear();
             propList.Add(_playerInfo.Attack);
             propList.Add(_playerInfo.MoveSpeed);
             propList.Add(_playerInfo.AttackInterval);
@@ -74,6 +75,7 @@ public class PlayerInfoManager : MonoBehaviour
 
     public List<PlayerPropertity> GetPlayerPropertyList(PlayerInfo _player)
     {
+        AddPlayerPropertyList(_player);
         if (_player != null && propList != null && propList.Count > 0)
         {
             return propList;
@@ -83,8 +85,9 @@ public class PlayerInfoManager : MonoBehaviour
 
     private void AddPropertyUpInfo(PlayerInfo _playerInfo)
     {
-        if (propertyUpInfo != null && propertyUpInfo.Count <= 0)
+        if (propertyUpInfo != null)
         {
+            propertyUpInfo.Clear();
             propertyUpInfo.Add(_playerInfo.Attack.propertyName, AnaliseText(_playerInfo.Attack.ProGrow));
             propertyUpInfo.Add(_playerInfo.MoveSpeed.propertyName, AnaliseText(_playerInfo.MoveSpeed.ProGrow));
             propertyUpInfo.Add(_playerInfo.AttackInterval.propertyName, AnaliseText(_playerInfo.AttackInterval.ProGrow));
@@ -110,8 +113,9 @@ public class PlayerInfoManager : MonoBehaviour
 
     private void AddPropertyNeedCoinInfo(PlayerInfo _playerInfo)
     {
-        if (propertyNeedCoin != null && propertyNeedCoin.Count <= 0)
+        if (propertyNeedCoin != null)
         {
+            propertyNeedCoin.Clear();
             propertyNeedCoin.Add(_playerInfo.Attack.propertyName, AnaliseText(_playerInfo.Attack.needCoinGrow));
             propertyNeedCoin.Add(_playerInfo.MoveSpeed.propertyName, AnaliseText(_playerInfo.MoveSpeed.needCoinGrow));
             propertyNeedCoin.Add(_playerInfo.AttackInterval.propertyName, AnaliseText(_playerInfo.AttackInterval.needCoinGrow));
@@ -195,7 +199,7 @@ public class PlayerInfo
     {
         string[] info = _properText.Split(
             new[] { '|', ',' }, System.StringSplitOptions.RemoveEmptyEntries);
-        if (info != null && info.Length > 0)
+        if (info != null && info.Length > 1)
         {
             return int.Parse(info[info.Length - 2]);
         }

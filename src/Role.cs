@@ -150,7 +150,7 @@ public class Role
             {
                 if(i == _index -1)
                 {
-                    return float.Parse(strText[i]);
+                    return float.Parse(strText[i], System.Globalization.CultureInfo.InvariantCulture);
                 }
             }
         }

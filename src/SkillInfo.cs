@@ -88,7 +88,7 @@ public class SkillInfo
         // Splits on both '|' and ',', dropping empty pieces, then parses the second-to-last piece:
         // "1,10|5,20" gives 1, 10, 5, 20 and returns 5.
         string[] strArr = _properText.Split(new char[] { '|', ',' }, StringSplitOptions.RemoveEmptyEntries);
-        if (strArr != null && strArr.Length > 0)
+        if (strArr != null && strArr.Length > 1)
         {
             return int.Parse(strArr[strArr.Length - 2]);
         }

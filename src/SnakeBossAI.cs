@@ -62,9 +62,9 @@ public class SnakeBossAI : NavZombieControl
         releaseSkillSuccess = false;
         skillIDArray = BossSkillInfoManager.instance.ParseSkillID(enemyInfo.EnemySkillID);
         bulletPosition = model.GetComponent<SnakeBossModel>().bulletPosition;
-        // Max health comes from the boss table scaled by the current floor through GetBossBlood,
-        // and health starts full.
-        zombieMaxBlood = enemyInfo.HP.GetBossBlood( CommonDefine.CurrentFloor );
+        // Max health comes from the boss table scaled by the current floor through GetBossBlood
+        // and by the wave's health rate, and health starts full.
+        zombieMaxBlood = enemyInfo.HP.GetBossBlood( CommonDefine.CurrentFloor ) * _hpRates;
         currentHealth = zombieMaxBlood;
         appearTime = 2f;
         isStart = false;

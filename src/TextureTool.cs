@@ -66,7 +66,7 @@ public class TextureTool:MonoBehaviour{
 					WWW www = null;
 					Texture2D texture = null;
 					if (File.Exists (dataVO.Path)) {
-						www = new WWW (dataVO.Path);
+						www = new WWW ("file://" + dataVO.Path);
 						yield return www;
 						if (string.IsNullOrEmpty (www.error)) {
 							texture = www.texture;
@@ -84,6 +84,7 @@ public class TextureTool:MonoBehaviour{
 							File.WriteAllBytes (dataVO.Path, texture.EncodeToPNG ());
 						}
 					}
+					www.Dispose ();
 					dataVO.SendCallback (texture);
 				}
 			}

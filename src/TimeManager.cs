@@ -176,7 +176,7 @@ public class TimeManager
 		int minute = span2.Minutes;//分钟数
 		int second = span2.Seconds;//秒数
 		int realHour = 0;
-		if (GetAccurateTimeByType (CurrentTime.Hour, endTime) > GetAccurateTimeByType (CurrentTime.Hour, startTime)) {
+		if (System.Convert.ToDateTime(endTime).Hour > System.Convert.ToDateTime(startTime).Hour) {
 		}
 
 		return span2.Days;

@@ -67,9 +67,11 @@ public class UIManager : MonoBehaviour
     {
         if (achieveUI != null)
         {
-            achieveUI.transform.DOLocalMoveX(-990.0f, 0.5f).OnComplete(() =>
+            GameObject hidingUI = achieveUI;
+            achieveUI = null;
+            hidingUI.transform.DOLocalMoveX(-990.0f, 0.5f).OnComplete(() =>
             {
-                UResourceManager.ReSpawn(achieveUI);
+                UResourceManager.ReSpawn(hidingUI);
                 if (_callBack != null)
                 {
                     _callBack();
@@ -108,9 +110,11 @@ public class UIManager : MonoBehaviour
     {
         if (fightTip != null)
         {
-            fightTip.transform.DOScale(Vector3.zero, 0.1f).OnComplete(() =>
+            GameObject hidingTip = fightTip;
+            fightTip = null;
+            hidingTip.transform.DOScale(Vector3.zero, 0.1f).OnComplete(() =>
             {
-                UResourceManager.ReSpawn(fightTip);
+                UResourceManager.ReSpawn(hidingTip);
                 return;
             });
         }

@@ -201,8 +201,8 @@ public class UResourceManager : Singleton<UResourceManager>
     private static float GetLoadingPercent()
     {
         // Clones made since StartLoad divided by the total outstanding at that time, so 45 of 180
-        // gives 0.25. With nothing outstanding the division is 0f/0f, which is NaN.
-        return (float)loadedCount / (float)totalLoadCount;
+        // gives 0.25. With nothing outstanding all is loaded: 1.
+        return totalLoadCount > 0 ? (float)loadedCount / (float)totalLoadCount : 1f;
     }
     /// <summary>
     /// 更新待加载数量

@@ -24,7 +24,7 @@ public class UpgradeSkill : MonoBehaviour {
     }
 
     private void InitGame() {
-        GameObject _item = new GameObject();
+        GameObject _item = null;
         UpgradeSkillItem _view;
         for (int i = 1; i < skillList.Count; i++) {
             _item = Extension.GetPrefabFromResource(itemPrefabPath);

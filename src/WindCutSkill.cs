@@ -1,7 +1,8 @@
 /*
  * Applies a timed weapon buff to the player it is attached to. Init lengthens the weapon box
  * collider along z and doubles attack. Update counts the duration down while the game is running,
- * then undoes both changes and releases the effect. DestroyEffect undoes the buff at once instead.
+ * then undoes both changes and releases the effect. DestroyEffect undoes the buff at once instead
+ * (only what Init changed: a copy that Init never ran on keeps its collider and attack).
  */
 using UnityEngine;
 
@@ -72,9 +73,12 @@ public class WindCutSkill : MonoBehaviour
             winEffect = transform.GetChild(2).gameObject;
         }
 
-        collider.size = orginSize;
-        // 值对应按照当前等级数值计算恢复
-        player.attackValue = damage;;
+        if (canWork)
+        {
+            collider.size = orginSize;
+            // 值对应按照当前等级数值计算恢复
+            player.attackValue = damage;
+        }
         winEffect.SetActive(false);
         Destroy(this);
     }

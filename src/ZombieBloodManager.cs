@@ -97,14 +97,13 @@ public class ZombieBloodManager : MonoBehaviour
 
         // Maps the screen point into a 720 by 1280 reference space centred on zero, then lifts it
         // 80 units. On a 1080 by 1920 screen, a target at screen (540, 960) gives x = 540 ×
-        // 720/1080 = 360, minus 1080/1.5 × 0.5 = 360, so 0. It gives y = 960 × 1280/1920 = 640,
-        // minus 640, plus 80, so 80.
+        // 720/1080 = 360, minus 360, so 0. It gives y = 960 × 1280/1920 = 640, minus 640, plus 80,
+        // so 80.
         pos = mainCamera.WorldToScreenPoint(zombieControl.transform.position);
         pos.x *= 720f / Screen.width;
         pos.y *= 1280f / Screen.height;
 
-        float _scale = Screen.height / 1280f;
-        Vector3 targetPos = new Vector2(pos.x - Screen.width / _scale * 0.5f, pos.y - 640 + 80);
+        Vector3 targetPos = new Vector2(pos.x - 360, pos.y - 640 + 80);
         zombieBlood.transform.localPosition = targetPos;
     }
 

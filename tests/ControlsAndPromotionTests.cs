@@ -42,8 +42,8 @@ public class ControlsAndPromotionTests
         string dir = ExampleRun.DataDirWith("int isFirstInGame=1", "int 0Ross=10");
         string clock = Path.Combine(dir, "faketime");
         File.WriteAllText(clock, "+0");
-        // Started (the start resumes) and paused at once: nothing; resumed, then paused 40,000 s later.
-        ExampleRun run = ExampleRun.PlayInTwo("pause; show alertTipParent; resume | pause; show alertTipParent; quit", "resumed",
+        // Paused and resumed at once: nothing; paused again, then resumed 40,000 s later: paid for the time away.
+        ExampleRun run = ExampleRun.PlayInTwo("pause; resume; pause; show alertTipParent | resume; show alertTipParent; quit", "Canvas/alertTipParent: object",
             () => File.WriteAllText(clock, "+40000"), dir, "", FakeTime, "FAKETIME_TIMESTAMP_FILE=" + clock, "FAKETIME_NO_CACHE=1");
         Assert.Contains("> show alertTipParent\nCanvas/alertTipParent: object\n> resume\n", run.Out);
         Assert.Contains("AlertTip/tipText: Offline reward 7200coins", run.Out); // base 10 × 2 × 360 minutes (capped at 6 h)

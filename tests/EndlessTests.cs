@@ -8,9 +8,9 @@ using Xunit;
 /// <summary>Endless floors, bosses and sounds (J3, J4, J20) and timing mode (J7).</summary>
 public class EndlessTests
 {
-    /// <summary>Endless from floor 4 (prefs) with an ascended hero, shown once a second; J3 and J20 read this one run.</summary>
+    /// <summary>Endless from floor 4 (prefs, the mode clicked twice) with an ascended hero, shown once a second; J3 and J20 read this one run.</summary>
     static readonly Lazy<ExampleRun> FloorFourToFive = new Lazy<ExampleRun>(() => ExampleRun.Play(
-        "click OnEndLessModeClick; " + Repeat(70, "wait 1; show alertTipParent; show waveObj; show currentWaveText; show coinText; show FloatingTextManager; show zombieBlood; where AddNewScene") + "; quit",
+        "click OnEndLessModeClick; click OnEndLessModeClick; " + Repeat(70, "wait 1; show alertTipParent; show waveObj; show currentWaveText; show coinText; show FloatingTextManager; show zombieBlood; where AddNewScene") + "; where maskCollider; quit",
         ExampleRun.DataDirWith("int _currentFloor=3", "float _totalAdditionRatio=3")));
 
     static string Repeat(int times, string commands) { return string.Join("; ", Enumerable.Repeat(commands, times)); }
@@ -25,6 +25,8 @@ public class EndlessTests
         Assert.Equal(at.OrderBy(i => i), at);
         Assert.True(shown.IndexOf("AddNewScene [Level1]", StringComparison.Ordinal) < at[4]);
         Assert.True(shown.IndexOf("AddNewScene [Level2]", StringComparison.Ordinal) > at[4]);
+        Assert.DoesNotContain("AddNewScene#", shown);
+        Assert.EndsWith("not found: maskCollider\n> quit\nquit\n", shown);
         Assert.Contains("FloatingTextManager/FloatText/floatText: ", shown);
         Assert.Contains("zombieBlood/bloodSlider: slider ", shown);
         int[] coins = Regex.Matches(shown, @"coinText: (\d+)").Select(m => int.Parse(m.Groups[1].Value)).ToArray();

@@ -55,6 +55,8 @@ namespace UnityEngine.EventSystems
 
     public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
 
+    public interface IPointerExitHandler { void OnPointerExit(PointerEventData eventData); }
+
     public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
 
     public interface IDragHandler { void OnDrag(PointerEventData eventData); }

@@ -8,12 +8,13 @@ namespace UnityEngine
 
     public static class Application
     {
+        /// <summary>An absolute path, as on a device.</summary>
         public static string persistentDataPath
         {
             get
             {
-                return Environment.GetEnvironmentVariable("GAME_DATA_DIR") is string dir && dir != ""
-                    ? dir : Engine.DataPath ?? Path.Combine(Directory.GetCurrentDirectory(), "GameData");
+                return Path.GetFullPath(Environment.GetEnvironmentVariable("GAME_DATA_DIR") is string dir && dir != ""
+                    ? dir : Engine.DataPath ?? Path.Combine(Directory.GetCurrentDirectory(), "GameData"));
             }
         }
 
