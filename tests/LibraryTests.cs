@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -140,12 +141,22 @@ public class LibraryTests : IDisposable
         Assert.Equal(DateTime.Now.ToString("yy"), TimeManager.GetCurrentTime(CurrentTime.Year));
         Assert.InRange(TimeManager.ConvertToSceond(TimeManager.GetCurrentTime(CurrentTime.Time)) - (int)DateTime.Now.TimeOfDay.TotalSeconds, -2, 0);
         Assert.Equal(45, TimeManager.GetDiffTimeInSecond("00:01:30", "00:00:45"));
+        Assert.Equal(1, TimeManager.GetDiffTimeInMinute("2026-06-01 10:00:00", "2026-06-02 11:00:00"));
 
         Make("RoleManager", null, true, typeof(RoleManager));
         Role role = RoleManager.instance.GetRoleByID(2);
         role.CurrentLevel = 2;
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // a device with decimal commas reads the configs alike
         Assert.Equal((30f, 2.4f, 0.48f), (role.GetAttackValueByCurrentLevel(), role.GetDamageRadiusByCurrentLevel(), role.GetAttackIntervalByCurrentLevel()));
+        Assert.Equal(14.6f, "10,0.8,20,1.2".CalculateValueGrowByCurrentLevel(12, 5f), 3);
+        CultureInfo.CurrentCulture = culture;
         role.CurrentLevel = 1;
+
+        PlayerInfoManager players = Make("PlayerInfoManager", null, true, typeof(PlayerInfoManager)).GetComponent<PlayerInfoManager>();
+        players.GetPlayerInfoByID(0);
+        PlayerInfo second = players.GetPlayerInfoByID(1);
+        Assert.Same(second.Attack, players.GetPlayerPropertyList(second)[0]);
 
         List<EndlessRankInfo> ranks = new[] { 4, 9, 6 }.Select((level, i) => new EndlessRankInfo(i, "LibraryTest") { highestLevel = level }).ToList();
         ranks.Sort();

@@ -75,6 +75,63 @@ public class RuleTests
         Assert.True(boss.isComplete);
     }
 
+    /// <summary>A music table saved with Windows line ends and a blank line between entries still loads whole.</summary>
+    [Fact]
+    public void MusicTableWithCarriageReturnsAndABlankLineLoads()
+    {
+        string table = System.IO.File.ReadAllText(System.IO.Path.Combine(Resources.Root, "Audio", "MusicData.txt"));
+        Resources.Register("Audio/MusicData", new TextAsset("BGM:bgm\r\n\r\nCrit:crit\r\n"));
+        MusicManager music = new GameObject("MusicManager").AddComponent<MusicManager>();
+        Resources.Register("Audio/MusicData", new TextAsset(table));
+        Assert.Equal("crit", music.GetAudioClip("Crit").name);
+        UnityEngine.Object.Destroy(music.gameObject);
+    }
+
+    /// <summary>The snake's prison cast again on a held hero: the hero still walks again once the casts end.</summary>
+    [Fact]
+    public void PrisonCastAgainOnAHeldHeroStillEnds()
+    {
+        GameObject managers = new GameObject("managers");
+        managers.SetActive(false);
+        MonsterPointerManager.instance = managers.AddComponent<MonsterPointerManager>();
+        BossSkillInfoManager.instance = managers.AddComponent<BossSkillInfoManager>();
+        Engine.BuildAssets(() => Resources.Register("Prefabs/EffectPrefabs/InPrison", new GameObject("InPrison", typeof(ParticleSetting))));
+        GameObject hero = new GameObject("hero");
+        hero.SetActive(false);
+        PlayerControl player = hero.AddComponent<PlayerControl>();
+        player.agent = hero.AddComponent<UnityEngine.AI.NavMeshAgent>();
+        player.agent.speed = 50;
+        BossSkillManager skills = new GameObject("BossSkillManager").AddComponent<BossSkillManager>();
+
+        skills.Skill_InPrison(player);
+        for (int i = 0; i < 60; i++) Engine.Step(1f / 30f);
+        skills.Skill_InPrison(player);
+        Assert.Equal(0f, player.agent.speed);
+        for (int i = 0; i < 180; i++) Engine.Step(1f / 30f);
+        Assert.Equal(50f, player.agent.speed);
+        UnityEngine.Object.Destroy(skills.gameObject);
+    }
+
+    /// <summary>The clone skill copies a hero under wind cut; the copy's wind cut goes without touching its weapon or attack.</summary>
+    [Fact]
+    public void WindCutEndsOnACopyWithoutUndoingWhatItNeverDid()
+    {
+        GameObject hero = new GameObject("hero");
+        hero.SetActive(false);
+        PlayerControl player = hero.AddComponent<PlayerControl>();
+        player.weaponCollider = new GameObject("weapon", typeof(BoxCollider));
+        foreach (GameObject child in new[] { player.weaponCollider, new GameObject("model"), new GameObject("WindCut") }) child.transform.SetParent(hero.transform);
+        player.attackValue = 20;
+        hero.AddComponent<WindCutSkill>().Init(5f, 1.5f, 1.5f, hero.transform.GetChild(2).gameObject);
+
+        PlayerControl clone = UnityEngine.Object.Instantiate(hero).GetComponent<PlayerControl>();
+        clone.attackValue = 10;
+        clone.GetComponent<WindCutSkill>().DestroyEffect();
+        Assert.Equal((new Vector3(1f, 1f, 1.5f), 10d), (clone.weaponCollider.GetComponent<BoxCollider>().size, clone.attackValue));
+        hero.GetComponent<WindCutSkill>().DestroyEffect();
+        Assert.Equal((Vector3.one, 20d), (player.weaponCollider.GetComponent<BoxCollider>().size, player.attackValue));
+    }
+
     /// <summary>A component on a new child of the inactive panel, so no lifecycle runs.</summary>
     static T Part<T>(GameObject panel) where T : Component
     {
