@@ -36,7 +36,7 @@ public class LibraryTests : IDisposable
         return prefab;
     }
 
-    static void Run(float seconds)
+    internal static void Run(float seconds)
     {
         for (int i = 0; i < Math.Round(seconds * 30); i++) Engine.Step(1f / 30f);
     }

@@ -104,10 +104,10 @@ public class RuleTests
         BossSkillManager skills = new GameObject("BossSkillManager").AddComponent<BossSkillManager>();
 
         skills.Skill_InPrison(player);
-        for (int i = 0; i < 60; i++) Engine.Step(1f / 30f);
+        LibraryTests.Run(2f);
         skills.Skill_InPrison(player);
         Assert.Equal(0f, player.agent.speed);
-        for (int i = 0; i < 180; i++) Engine.Step(1f / 30f);
+        LibraryTests.Run(6f);
         Assert.Equal(50f, player.agent.speed);
         UnityEngine.Object.Destroy(skills.gameObject);
     }
