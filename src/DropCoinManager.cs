@@ -33,7 +33,7 @@ public class DropCoinManager : MonoBehaviour {
             // Extension.GetRandomFromNotContinueNum with the bounds shown; a _num of 0 spawns
             // nothing.
             Vector3 _endPos = new Vector3(_position.x + Extension.GetRandomFromNotContinueNum(-2.0f, -1.0f, 1.0f, 2.0f), _position.y, _position.z + Extension.GetRandomFromNotContinueNum(-2.0f, -1.0f, 1.0f, 2.0f));
-            GameRunPanel.instance.CoinFly(_endPos,_totalCoinValue / (float)_num);
+            GameRunPanel.instance.CoinFly(_endPos,_totalCoinValue / _num);
         }
     }
 

@@ -35,7 +35,7 @@ public class EnemyManager : MonoBehaviour
 	}
 
 	private void LoadConfig(){
-		FileUtil.loadConfig<List<EnemyInfo>> (EnemyManager.enemyConfigName, ref enemyList, (CallBack_Void_S)null,false);
+		FileUtil.loadConfig<List<EnemyInfo>> (EnemyManager.enemyConfigName, ref enemyList, null,false);
 	}
 
 	public EnemyInfo GetEnemyInfoByID(int _id){

@@ -60,8 +60,8 @@ public class ImageNum : MonoBehaviour
         _height = 0;
 
         /// 对UI图集缩放导致的大小问题，特殊计算缩放比率
-        float ratioWidth = m_listSprite[0].rectTransform.sizeDelta.x / (float)m_listSprite[0].preferredWidth;
-        float ratioHeight = m_listSprite[0].rectTransform.sizeDelta.y / (float)m_listSprite[0].preferredHeight;
+        float ratioWidth = m_listSprite[0].rectTransform.sizeDelta.x / m_listSprite[0].preferredWidth;
+        float ratioHeight = m_listSprite[0].rectTransform.sizeDelta.y / m_listSprite[0].preferredHeight;
 
         for (int i = 0; i < number.Length; i++)
         {

@@ -66,7 +66,7 @@ public static class ImageUtil
     {
         if (HasLoaded == false || imageCache.Count <= 0)
         {
-            float realtimeSinceStartup = (float)Time.realtimeSinceStartup;
+            float realtimeSinceStartup = Time.realtimeSinceStartup;
             AtlasMap[] maps = Resources.LoadAll<AtlasMap>("UIPrefabs/Atals/");
             if (maps == null || maps.Length == 0)
             {
@@ -93,7 +93,7 @@ public static class ImageUtil
                     }
                 }
             }
-            float endTime = (float)Time.realtimeSinceStartup;
+            float endTime = Time.realtimeSinceStartup;
             HasLoaded = true;
         }
     }
@@ -104,7 +104,7 @@ public static class ImageUtil
         {
             yield break; ;
         }
-        float realtimeSinceStartup = (float)Time.realtimeSinceStartup;
+        float realtimeSinceStartup = Time.realtimeSinceStartup;
         AtlasMap[] maps = Resources.LoadAll<AtlasMap>("UIPrefabs/Atals/");
         yield return 1;
         if (maps == null || maps.Length == 0)
@@ -133,7 +133,7 @@ public static class ImageUtil
             }
             yield return 1;
         }
-        float endTime = (float)Time.realtimeSinceStartup;
+        float endTime = Time.realtimeSinceStartup;
         HasLoaded = true;
         yield return 1;
     }

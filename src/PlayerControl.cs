@@ -179,7 +179,7 @@ public class PlayerControl : MonoBehaviour
 
         if (isClone)
         {
-            attackValue = (double)double.Parse(UserDefine.UserTotalAttack) * 0.5;
+            attackValue = double.Parse(UserDefine.UserTotalAttack) * 0.5;
             Debug.LogError("attackValue: " + attackValue);
             damageMaxInterval = GetPropertyValue(info.AttackInterval);
             damageCurrentInterval = damageMaxInterval;
@@ -198,7 +198,7 @@ public class PlayerControl : MonoBehaviour
 
     public double RefreshAttack()
     {
-        attackValue = (double)double.Parse(UserDefine.UserTotalAttack);
+        attackValue = double.Parse(UserDefine.UserTotalAttack);
         return attackValue;
     }
 

@@ -19,7 +19,7 @@ public class UserDefine {
     public static int UserID
     {
         set { PlayerPrefs.SetInt(userID, value); }
-        get { return (int)PlayerPrefs.GetInt(userID, 0); }
+        get { return PlayerPrefs.GetInt(userID, 0); }
     }
 
     /// <summary>
@@ -28,7 +28,7 @@ public class UserDefine {
     public static int UserLevel
     {
         set { PlayerPrefs.SetInt(userLevel, value); }
-        get { return (int)PlayerPrefs.GetInt(userLevel, 1); }
+        get { return PlayerPrefs.GetInt(userLevel, 1); }
     }
 
     /// <summary>
@@ -37,7 +37,7 @@ public class UserDefine {
     public static int UserExp
     {
         set { PlayerPrefs.SetInt(userExp, value); }
-        get { return (int)PlayerPrefs.GetInt(userExp); }
+        get { return PlayerPrefs.GetInt(userExp); }
     }
 
     /// <summary>
