@@ -110,13 +110,13 @@ public class TimeManager
 	/// </summary>
 	public static int ConvertSecondToMinute(int second)
 	{
-		float value = ((float)second) / 60.0f;
+		float value = second / 60.0f;
 		return (int)value;
 	}
 
 	public static int ConvertMinuteToHour(int minute)
 	{
-		float value = ((float)minute) / 60.0f;
+		float value = minute / 60.0f;
 		return (int)value;
 	}
 
@@ -132,18 +132,18 @@ public class TimeManager
 		int second = 0;
 		switch (value) {
 		case 1:
-			hour = (int)(seconds/3600);
-			minute = (int)((seconds%3600)/60);
+			hour = seconds/3600;
+			minute = (seconds%3600)/60;
 			second = seconds%3600%60;
 			time = hour.ToString("D2")+":"+minute.ToString("D2")+":"+second.ToString("D2");
 			break;
 		case 2:
-			hour = (int)(seconds/3600);
-			minute = (int)((seconds%3600)/60);
+			hour = seconds/3600;
+			minute = (seconds%3600)/60;
 			time = hour.ToString("D2")+":"+minute.ToString("D2");
 			break;
 		case 3:
-			minute = (int)((seconds%3600)/60);
+			minute = (seconds%3600)/60;
 			second = seconds%3600%60;
 			time = minute.ToString("D2")+":"+second.ToString("D2");
 			break;
@@ -169,17 +169,17 @@ public class TimeManager
 
 	public static int GetDiffTimeInMinute(string startTime,string endTime)
 	{
-		TimeSpan span2 = System.Convert.ToDateTime(endTime) - System.Convert.ToDateTime(startTime);
+		TimeSpan span = System.Convert.ToDateTime(endTime) - System.Convert.ToDateTime(startTime);
 
-		int day = span2.Days; //天数
-		int hour = span2.Hours;//小时数
-		int minute = span2.Minutes;//分钟数
-		int second = span2.Seconds;//秒数
+		int day = span.Days; //天数
+		int hour = span.Hours;//小时数
+		int minute = span.Minutes;//分钟数
+		int second = span.Seconds;//秒数
 		int realHour = 0;
 		if (System.Convert.ToDateTime(endTime).Hour > System.Convert.ToDateTime(startTime).Hour) {
 		}
 
-		return span2.Days;
+		return span.Days;
 	}
 
 	public static int GetDiffTimeInHour()
