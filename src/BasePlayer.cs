@@ -77,7 +77,6 @@ public class BasePlayer : BaseCharacter
 
     float GetCurrentValue(PlayerPropertity _property)
     {
-        float _value = 0;
-        return _value;
+        return 0;
     }
 }

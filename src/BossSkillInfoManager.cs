@@ -49,12 +49,12 @@ public class BossSkillInfoManager : MonoBehaviour {
 
     public int[] ParseSkillID(string _skillIDText) {
         int[] result = null;
-        string[] enemyIds = _skillIDText.Split(',');
+        string[] skillIds = _skillIDText.Split(',');
 
-        if (enemyIds.Length > 0) {
-            result = new int[enemyIds.Length];
-            for (int i = 0; i < enemyIds.Length; i++) {
-                result[i] = int.Parse(enemyIds[i]);
+        if (skillIds.Length > 0) {
+            result = new int[skillIds.Length];
+            for (int i = 0; i < skillIds.Length; i++) {
+                result[i] = int.Parse(skillIds[i]);
             }
         }
 

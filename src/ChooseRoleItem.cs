@@ -45,8 +45,8 @@ public class ChooseRoleItem : MonoBehaviour
         //加锁
         unlockTip.SetActive(!this.playerInfo.IsUnlock);
         bool isNotEquiped = playerInfo.IsUnlock && !playerInfo.IsEquiped;
-        bool isUnlockAndNotQuiped = !playerInfo.IsUnlock && !playerInfo.IsEquiped;
-        if (isUnlockAndNotQuiped)
+        bool isLockedAndNotEquiped = !playerInfo.IsUnlock && !playerInfo.IsEquiped;
+        if (isLockedAndNotEquiped)
         {
             //未解锁未使用 未显示
             buyButton.gameObject.SetActive(false);

@@ -72,8 +72,7 @@ public class EnemyInfo
     public int RewardDropNum(string _text)
     {
         string[] inttext = _text.Split(',');
-        int num = UnityEngine.Random.Range(int.Parse(inttext[0]), int.Parse(inttext[1]) + 1);
-        return num;
+        return UnityEngine.Random.Range(int.Parse(inttext[0]), int.Parse(inttext[1]) + 1);
     }
 
     /// <summary>
