@@ -47,8 +47,9 @@ public class GameOverPanel : MonoBehaviour {
 	{
 		MonsterPointerManager.instance.SetOpenSpawn(false);
 		IOSADManager.ShowVideo(PageID.结算界面_插屏, null);
-		foreach (Transform item in rankGrid.transform)
+		for (int i = rankGrid.transform.childCount - 1; i >= 0; i--)
 		{
+			Transform item = rankGrid.transform.GetChild(i);
 			item.parent = null;
 			Destroy(item.gameObject);
 		}

@@ -46,7 +46,11 @@ namespace UnityEngine
 
         public Transform GetChild(int index) { return children[index]; }
 
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
+        /// <summary>Walks the children by index as they stand at each step, as Unity does.</summary>
+        public IEnumerator GetEnumerator()
+        {
+            for (int i = 0; i < children.Count; i++) yield return children[i];
+        }
 
         public void SetParent(Transform p) { SetParent(p, true); }
 
