@@ -169,14 +169,16 @@ public class TimeManager
 
 	public static int GetDiffTimeInMinute(string startTime,string endTime)
 	{
-		TimeSpan span = System.Convert.ToDateTime(endTime) - System.Convert.ToDateTime(startTime);
+		DateTime start = System.Convert.ToDateTime(startTime);
+		DateTime end = System.Convert.ToDateTime(endTime);
+		TimeSpan span = end - start;
 
 		int day = span.Days; //天数
 		int hour = span.Hours;//小时数
 		int minute = span.Minutes;//分钟数
 		int second = span.Seconds;//秒数
 		int realHour = 0;
-		if (System.Convert.ToDateTime(endTime).Hour > System.Convert.ToDateTime(startTime).Hour) {
+		if (end.Hour > start.Hour) {
 		}
 
 		return span.Days;
